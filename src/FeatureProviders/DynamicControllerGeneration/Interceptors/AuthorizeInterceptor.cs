@@ -1,0 +1,157 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using Castle.DynamicProxy;
+using Sysato.AspNetCore.Authorization;
+using Sysato.AspNetCore.Utility;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Http.Extensions;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+
+namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interceptors
+{
+    public class AuthorizeInterceptor : IInterceptor
+    {
+        private readonly IHttpContextAccessor _httpContextAccessor;
+     
+        private ILogger<AuthorizeInterceptor> _logger;
+
+        private readonly ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo> _method2AuthrizeName = new ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo>();
+
+        public AuthorizeInterceptor(IHttpContextAccessor httpContextAccessor, ILoggerFactory loggerFactory)
+        {
+            _httpContextAccessor = httpContextAccessor;
+            _logger = loggerFactory.CreateLogger<AuthorizeInterceptor>();
+         
+        }
+
+        public void Intercept(IInvocation invocation)
+        {
+           
+            var methodAuthorizationInfo = _method2AuthrizeName.GetOrAdd(invocation.Method, GetMethodAuthorizationInfo);
+
+            if (!methodAuthorizationInfo.IsAuthorizeRequired)
+            {
+                invocation.Proceed();
+
+                return;
+            }
+
+            if (string.IsNullOrWhiteSpace(methodAuthorizationInfo.AuthorizeName))
+            {
+                if (!_httpContextAccessor.HttpContext.User.Identity.IsAuthenticated)
+                {
+                    var url = _httpContextAccessor.HttpContext.Request.GetDisplayUrl();
+
+                    throw new System.UnauthorizedAccessException("您没有权限该问此资源, 请求地址: " + url);
+                }
+
+                invocation.Proceed();
+
+                return;
+            }
+
+            var res = _httpContextAccessor.HttpContext.CanAccess(methodAuthorizationInfo.AuthorizeName);
+
+            if (!res)
+            {
+                var url = _httpContextAccessor.HttpContext.Request.GetDisplayUrl();
+                throw new System.UnauthorizedAccessException("您没有权限该问此资源, 请求地址: " + url);
+            }
+
+            invocation.Proceed();
+        }
+
+        private MethodAuthorizationInfo GetMethodAuthorizationInfo(MethodInfo methodInfo)
+        {
+            var currentMethodSysatoAuthorizeAttribute = methodInfo.DeclaringType.GetCustomAttribute<SysatoAuthorizeAttribute>();
+
+            if (currentMethodSysatoAuthorizeAttribute == null)
+            {
+                return new MethodAuthorizationInfo()
+                {
+                    IsAuthorizeRequired = false
+                };
+            }
+
+            var attributes = methodInfo.GetCustomAttributes().OfType<IAllowAnonymous>().ToArray();
+
+            if (attributes.Any())
+            {
+                return new MethodAuthorizationInfo()
+                {
+                    IsAuthorizeRequired = false
+                };
+            }
+
+            var attr = methodInfo.GetCustomAttribute<SysatoActionAuthorizeAttribute>();
+
+            if (attr == null)
+            {
+                return new MethodAuthorizationInfo()
+                {
+                    IsAuthorizeRequired = true
+                };
+            }
+
+            return GetMethodAuthorizationInfo(attr, currentMethodSysatoAuthorizeAttribute, methodInfo);
+        }
+
+        public MethodAuthorizationInfo GetMethodAuthorizationInfo(SysatoActionAuthorizeAttribute sysatoActionAuthorizeAttr, SysatoAuthorizeAttribute sysatoAuthorizeAttr, MethodInfo methodInfo)
+        {
+            if (string.IsNullOrWhiteSpace(sysatoActionAuthorizeAttr.Name))
+            {
+                return new MethodAuthorizationInfo()
+                {
+                    IsAuthorizeRequired = true
+                };
+            }
+
+
+            var functionName = sysatoAuthorizeAttr.FunctionName;
+
+            var actionName = GetActionName(sysatoActionAuthorizeAttr, methodInfo);
+
+            if (!string.IsNullOrWhiteSpace(functionName))
+            {
+                var r = functionName + "/" + actionName;
+
+                return new MethodAuthorizationInfo()
+                {
+                    AuthorizeName = r.ToLowerInvariant(),
+                    IsAuthorizeRequired = true
+                };
+            }
+
+            return new MethodAuthorizationInfo()
+            {
+                AuthorizeName = (actionName ?? "").ToLowerInvariant(),
+                IsAuthorizeRequired = true
+            };
+        }
+
+        private static string GetActionName(SysatoActionAuthorizeAttribute sysatoActionAuthorizeAttr, MethodInfo methodInfo)
+        {
+            switch (sysatoActionAuthorizeAttr.ActionNameType)
+            {
+                case ActionNameType.UseActionName:
+                    return methodInfo.Name;
+                case ActionNameType.None:
+                    return "";
+                case ActionNameType.Custom:
+                    return sysatoActionAuthorizeAttr.Name;
+            }
+
+            throw new System.ArgumentOutOfRangeException();
+        }
+    }
+
+    public class MethodAuthorizationInfo
+    {
+        public string? AuthorizeName { get; set; }
+
+        public bool IsAuthorizeRequired { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Sysato.AspNetCore
+{
+    /// <summary>
+    /// Supplies information about the calling client.
+    /// </summary>
+    public interface IClientProvider
+    {
+        ClientInfo GetClientInfo();
+    }
+}

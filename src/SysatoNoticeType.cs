@@ -1,0 +1,10 @@
+namespace Sysato.AspNetCore
+{
+    public enum SysatoNoticeType
+    {
+        /// <summary>
+        /// Asks the app to send its registration messages again.
+        /// </summary>
+        ReRegistration = 1
+    }
+}
