@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
-using Moonlit.ExpressionUtility;
 
 namespace Sysato.AspNetCore.Controllers
 {

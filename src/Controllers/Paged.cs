@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc;
-using Moonlit.ExpressionUtility;
 
 namespace Sysato.AspNetCore.Controllers
 {

@@ -13,7 +13,7 @@ namespace Sysato.AspNetCore.ValueFormatters
         {
             // A null or non-bool value reads as false, so it shows as an empty cell rather than an
             // error.
-            var val = context.Value as bool ?? false;
+            var val = context.Value as bool? ?? false;
             return val ? "√" : "";
         }
     }
