@@ -1,7 +1,9 @@
 using System.ComponentModel.DataAnnotations;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Moonlit;
 using Sysato.AspNetCore;
+using Sysato.AspNetCore.Authorization;
 using Sysato.AspNetCore.DynamicForm;
 using Sysato.AspNetCore.WebConsole;
 
@@ -9,9 +11,11 @@ namespace Sysato.AspNetCore.Example;
 
 /// <summary>
 /// Uses the library as a caller would: routes api/example/[action], POST only, results in the
-/// AjaxResult envelope.
+/// AjaxResult envelope; each action needs the permission "example:[action]" unless anonymous.
 /// </summary>
 [WebConsoleController]
+[Resource("example")]
+[ResourceAuthorize]
 public class ExampleController : ControllerBase
 {
     private static readonly List<ExampleItem> Items = new()
@@ -35,6 +39,10 @@ public class ExampleController : ControllerBase
         return "ok";
     }
 
+    [Display(Name = "导出报表")]
+    public string Report([FromServices] ReportService reportService) => reportService.Export();
+
+    [AllowAnonymous]
     public object Identity([FromServices] ICurrentUserProvider currentUserProvider, [FromServices] IClientProvider clientProvider,
         [FromServices] IRemoteClientInfoProvider remoteClientInfoProvider, [FromServices] IRemoteAccessor remoteAccessor)
     {
@@ -46,6 +54,17 @@ public class ExampleController : ControllerBase
             remoteAccessor.IpAddress,
         };
     }
+}
+
+/// <summary>
+/// Called through a Castle class proxy with the library's AuthorizeInterceptor: Export needs the
+/// privilege "report/export".
+/// </summary>
+[SysatoAuthorize("report")]
+public class ReportService
+{
+    [SysatoActionAuthorize("export")]
+    public virtual string Export() => "exported";
 }
 
 public class ExampleItem

@@ -1,8 +1,13 @@
+using Castle.DynamicProxy;
 using Moonlit;
 using Moonlit.AspNetCore.Core;
 using Moonlit.AspNetCore.Core.Utilities;
+using SignIn;
 using Sysato.AspNetCore;
 using Sysato.AspNetCore.AsyncValidatorValidation;
+using Sysato.AspNetCore.Authorization;
+using Sysato.AspNetCore.Example;
+using Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interceptors;
 using Sysato.AspNetCore.Utility;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -17,10 +22,17 @@ builder.Services.AddSignalR();
 builder.Services.AddTransient<IClientProvider, HttpHeaderClientProvider>();
 builder.Services.AddTransient<IRemoteAccessor, AspNetCoreRemoteAccessor>();
 builder.Services.AddSingleton(builder.Configuration.GetSection("authentication").Get<AuthencationContext>());
+builder.Services.AddHeaderSignIn();
+builder.Services.AddResourceActionAuthorize();
+builder.Services.AddTransient<AuthorizeInterceptor>();
+var proxyGenerator = new ProxyGenerator();
+builder.Services.AddScoped(sp => proxyGenerator.CreateClassProxy<ReportService>(sp.GetRequiredService<AuthorizeInterceptor>()));
 
 var app = builder.Build();
 
 app.UseClientValidation();
+app.UseAuthentication();
+app.UseAuthorization();
 app.UseMoonlit();
 app.MapControllers();
 app.MapDataSource();

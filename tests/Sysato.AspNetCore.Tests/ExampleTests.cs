@@ -9,6 +9,8 @@ namespace Sysato.AspNetCore.Tests;
 public class ExampleTests(ExampleFactory factory)
 {
     static readonly (string, string) Ajax = ("X-Requested-With", "XMLHttpRequest");
+    static readonly (string, string) Admin = ("X-User-Id", "1");
+    static readonly (string, string) All = ("X-Permissions", "*");
 
     [Fact]
     public async Task Health_answers_OK()
@@ -19,17 +21,17 @@ public class ExampleTests(ExampleFactory factory)
     [Fact]
     public async Task List_is_wrapped_in_the_envelope_and_POST_only()
     {
-        var result = await factory.Post("/api/example/list");
+        var result = await factory.Post("/api/example/list", null, Admin, All);
 
         Assert.Equal(200, (int)result["code"]);
         Assert.Equal(new[] { "first", "second" }, result["data"].Select(x => (string)x["name"]));
-        Assert.Equal(HttpStatusCode.NotFound, (await factory.Send(HttpMethod.Get, "/api/example/list")).Status);
+        Assert.Equal(HttpStatusCode.NotFound, (await factory.Send(HttpMethod.Get, "/api/example/list", null, Admin, All)).Status);
     }
 
     [Fact]
     public async Task Export_gives_keys_labels_and_items()
     {
-        var data = (await factory.Post("/api/example/list?export"))["data"];
+        var data = (await factory.Post("/api/example/list?export", null, Admin, All))["data"];
 
         Assert.Equal(new[] { "Name", "CreatedAt_fmt", "Enabled_fmt" }, data["keys"].Select(x => (string)x));
         Assert.Equal(new[] { "名称", "创建时间", "启用" }, data["labels"].Select(x => (string)x));
@@ -39,22 +41,22 @@ public class ExampleTests(ExampleFactory factory)
     [Fact]
     public async Task An_invalid_model_gives_code_400_with_member_errors()
     {
-        var invalid = await factory.Post("/api/example/create", new { name = "" });
+        var invalid = await factory.Post("/api/example/create", new { name = "" }, Admin, All);
         Assert.Equal(400, (int)invalid["code"]);
         Assert.Equal("The 名称 field is required.", (string)invalid["error"]);
         Assert.Equal("The 名称 field is required.", (string)invalid["member_errors"]["Name"]);
 
-        var valid = await factory.Post("/api/example/create", new { name = "abc", count = 3 });
+        var valid = await factory.Post("/api/example/create", new { name = "abc", count = 3 }, Admin, All);
         Assert.Equal((200, "abc", 3), ((int)valid["code"], (string)valid["data"]["name"], (int)valid["data"]["count"]));
     }
 
     [Fact]
     public async Task A_validation_exception_becomes_code_400_for_ajax_requests_only()
     {
-        var result = await factory.Post("/api/example/check?age=-1", null, Ajax);
+        var result = await factory.Post("/api/example/check?age=-1", null, Ajax, Admin, All);
         Assert.Equal((400, "年龄不能小于0"), ((int)result["code"], (string)result["error"]));
 
-        var (status, body) = await factory.Send(HttpMethod.Post, "/api/example/check?age=-1");
+        var (status, body) = await factory.Send(HttpMethod.Post, "/api/example/check?age=-1", null, Admin, All);
         Assert.Equal(HttpStatusCode.InternalServerError, status);
         Assert.DoesNotContain("\"code\"", body);
     }
