@@ -1,13 +1,17 @@
+using System.Reflection;
 using Castle.DynamicProxy;
 using Moonlit;
 using Moonlit.AspNetCore.Core;
 using Moonlit.AspNetCore.Core.Utilities;
 using SignIn;
 using Sysato.AspNetCore;
+using Sysato.AspNetCore.AppRegistration;
 using Sysato.AspNetCore.AsyncValidatorValidation;
 using Sysato.AspNetCore.Authorization;
+using Sysato.AspNetCore.DynamicForm;
 using Sysato.AspNetCore.Example;
 using Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interceptors;
+using Sysato.AspNetCore.IntegratedMessage;
 using Sysato.AspNetCore.Utility;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -27,6 +31,18 @@ builder.Services.AddResourceActionAuthorize();
 builder.Services.AddTransient<AuthorizeInterceptor>();
 var proxyGenerator = new ProxyGenerator();
 builder.Services.AddScoped(sp => proxyGenerator.CreateClassProxy<ReportService>(sp.GetRequiredService<AuthorizeInterceptor>()));
+
+// Sent over the message bus when UseMoonlit runs AppRegistrationBoot, and again on a ReRegistration notice.
+SysatoAppRegistration.Register(SysatoAppRegister.Create(
+    formBuilder: () => new FormRegistrationMessage { Forms = DynamicFormBuilder.CreateAll() },
+    permissionBuilder: () => new PermissionRegistrationMessage
+    {
+        Permissions = typeof(ExampleController).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+            .Select(ResourceActionAuth.GetResourceActionAuth)
+            .Where(x => x != null)
+            .Select(x => new ActionPermission(x.ResourceName, x.DisplayName))
+            .ToList()
+    }));
 
 var app = builder.Build();
 

@@ -3,6 +3,7 @@
 // services, an in-memory message bus, a unit of work and EnumHelper; UseMoonlit runs their boots.
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
@@ -81,6 +82,7 @@ namespace Moonlit
     /// </summary>
     public class InMemoryMessageBus(IServiceScopeFactory scopeFactory, ILogger<InMemoryMessageBus> logger) : IMessageBus
     {
+        private static readonly JsonSerializerOptions JsonOptions = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         private readonly ConcurrentDictionary<(Type Message, Type Consumer, string Name), bool> _subscriptions = new();
 
         public void Subscribe<TMessage, TConsumer>(string name) where TConsumer : IMessageConsumer<TMessage>
@@ -90,7 +92,7 @@ namespace Moonlit
 
         public async Task PublishAsync<TMessage>(TMessage message)
         {
-            logger.LogInformation("Published {MessageType}: {Message}", typeof(TMessage).FullName, JsonSerializer.Serialize(message));
+            logger.LogInformation("Published {MessageType}: {Message}", typeof(TMessage).FullName, JsonSerializer.Serialize(message, JsonOptions));
             foreach (var consumerType in _subscriptions.Keys.Where(x => x.Message == typeof(TMessage)).Select(x => x.Consumer).ToList())
             {
                 using var scope = scopeFactory.CreateScope();
