@@ -2,7 +2,12 @@ using System.ComponentModel.DataAnnotations;
 using GraphQL;
 using GraphQL.Execution;
 using GraphQL.Types;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Mvc.Filters;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
 using Moonlit;
 using Moonlit.App;
@@ -11,6 +16,7 @@ using Moonlit.Domain;
 using Sysato.AspNetCore.AsyncValidatorValidation.ValidationAdapters;
 using Sysato.AspNetCore.Authorization;
 using Sysato.AspNetCore.Binding;
+using Sysato.AspNetCore.ClientValidation;
 using Sysato.AspNetCore.Controllers;
 using Sysato.AspNetCore.Dtos;
 using Sysato.AspNetCore.DynamicForm;
@@ -299,6 +305,9 @@ public class ClientRuleAdapterTests
 
         var percent = new PercentAttributeAdapter().Adapt(new PercentAttribute(), Name);
         Assert.Equal((0, 100, "请填写有效的百分比Name"), (percent["min"], percent["max"], percent["message"]));
+
+        Assert.Equal("Signup", new ClientValidationAttribute().GetClientValidationName(typeof(Signup)));
+        Assert.Equal("signup", new ClientValidationAttribute { Name = "signup" }.GetClientValidationName(typeof(Signup)));
     }
 
     [Fact]
@@ -311,5 +320,51 @@ public class ClientRuleAdapterTests
         Assert.Equal("Name长度必须大于等于3", Message(new StringLengthAttribute(0) { MinimumLength = 3 }));
         var rule = new StringLengthValidationAdapter().Adapt(new StringLengthAttribute(10), Name);
         Assert.Equal(("string", 0, 10), (rule["type"], rule["min"], rule["max"]));
+    }
+}
+
+public class WebConsoleControllerTests
+{
+    static ActionContext Context(bool ajax)
+    {
+        var http = new DefaultHttpContext { RequestServices = new ServiceCollection().AddLogging().BuildServiceProvider() };
+        if (ajax)
+        {
+            http.Request.Headers.XRequestedWith = "XMLHttpRequest";
+        }
+
+        return new ActionContext(http, new RouteData(), new ControllerActionDescriptor());
+    }
+
+    [Fact]
+    public void An_empty_result_becomes_an_envelope_with_empty_data()
+    {
+        var executed = new ActionExecutedContext(Context(false), new List<IFilterMetadata>(), null) { Result = new EmptyResult() };
+
+        new WebConsoleControllerAttribute().OnActionExecuted(executed);
+
+        var result = (AjaxResult)((JsonResult)executed.Result).Value;
+        Assert.Equal((200, ""), (result.Code, result.Data));
+    }
+
+    [Fact]
+    public void Exceptions_map_to_codes_by_their_known_type()
+    {
+        AjaxResult Map(Exception exception)
+        {
+            var context = new ExceptionContext(Context(true), new List<IFilterMetadata>()) { Exception = exception };
+            new WebConsoleControllerAttribute().OnException(context);
+            return (AjaxResult)((JsonResult)context.Result).Value;
+        }
+
+        var validation = Map(new InvalidOperationException("outer", new MoonlitValidationException("bad")));
+        var unauthorized = Map(new UnauthorizedAccessException("no"));
+        var business = Map(new MoonlitBusinessException("rule"));
+        var other = Map(new Exception("outer", new Exception("inner")));
+
+        Assert.Equal((400, "bad"), (validation.Code, validation.Error));
+        Assert.Equal((401, null), (unauthorized.Code, unauthorized.ExtendData));
+        Assert.Equal((500, "rule"), (business.Code, business.Error));
+        Assert.Equal((500, "inner"), (other.Code, other.Error));
     }
 }
