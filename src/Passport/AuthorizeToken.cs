@@ -1,3 +1,5 @@
+using Moonlit.Utility;
+
 namespace Sysato.Passport
 {
     /// <summary>
@@ -12,7 +14,7 @@ namespace Sysato.Passport
         /// </summary>
         public bool IsInRole(string action)
         {
-            return Privileges.Any(x => string.Equals(x, action, StringComparison.OrdinalIgnoreCase));
+            return Privileges.Any(x => StringUtility.EqualsIgnoreCase(x, action));
         }
     }
 }
