@@ -14,9 +14,9 @@ namespace Sysato.AspNetCore
         {
             HttpRequest request= _httpContextAccessor.HttpContext.Request;
              ClientInfo info=new ClientInfo();
-            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientid))
+            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientid) && int.TryParse((string)clientid, out var version))
             {
-                info.Version = Convert.ToInt32((string)clientid);
+                info.Version = version;
             }
             if (request.Headers.TryGetValue("X-CLIENT-PLATFORM", out var platform))
             {

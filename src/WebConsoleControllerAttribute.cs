@@ -56,9 +56,9 @@ namespace Sysato.AspNetCore
             {
                 switch (context.Result)
                 {
-                    // Any ObjectResult, including a non-200 one from a helper such as BadRequest,
-                    // becomes a 200-coded success envelope holding only its Value.
-                    case ObjectResult objectResult:
+                    // A successful ObjectResult becomes a 200-coded envelope holding only its Value;
+                    // an error one from a helper such as BadRequest keeps its status and payload.
+                    case ObjectResult objectResult when (objectResult.StatusCode ?? 200) < 400:
                         context.Result = new JsonResult(AjaxResult.Create(context.HttpContext.TraceIdentifier, objectResult.Value));
                         break;
                     case NoContentResult _:
@@ -114,7 +114,7 @@ namespace Sysato.AspNetCore
         private static Exception GetKnowException(ExceptionContext context)
         {
             Exception exception = context.Exception;
-            // Walks toward the base exception and stops at the first recognised type.
+            // Walks the inner exceptions one at a time and stops at the first recognised type.
             while (exception != null)
             {
                 switch (exception)
@@ -126,9 +126,9 @@ namespace Sysato.AspNetCore
                     case MoonlitBusinessException moonlitBusinessException:
                         return moonlitBusinessException;
                     default:
-                        var baseException = exception.GetBaseException();
-                        // GetBaseException returns the exception itself at the innermost level;
-                        // returning here ends the loop, which would otherwise never finish.
+                        var baseException = exception.InnerException ?? exception;
+                        // At the innermost level this is the exception itself; returning here ends
+                        // the loop, which would otherwise never finish.
                         if (baseException == exception)
                         {
                             // An unrecognised chain returns the original outer exception, not the

@@ -9,11 +9,11 @@ namespace Sysato.AspNetCore.AppRegistration;
 class AppRegistrationBoot : IApplicationBoot
 {
     /// <summary>
-    /// The task is not awaited, so startup continues and any failure is not observed here.
+    /// Startup waits for the registration, so a failure stops it.
     /// </summary>
     public void Use(IApplicationBuilder app)
     {
-        this.SendRegistration(app.ApplicationServices);
+        this.SendRegistration(app.ApplicationServices).GetAwaiter().GetResult();
     }
 
     private async Task SendRegistration(IServiceProvider sp) 

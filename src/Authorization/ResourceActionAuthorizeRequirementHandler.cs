@@ -30,8 +30,8 @@ public class ResourceActionAuthorizeRequirementHandler : AuthorizationHandler<Re
 
         var endpoint = httpContext.GetEndpoint();
 
-        // GetEndpoint can return null here, and the next line assumes it does not.
-        var controllerActionDescriptor = endpoint.Metadata.GetMetadata<ControllerActionDescriptor>();
+        // Without an endpoint there is no action to check, so the requirement stays unmet.
+        var controllerActionDescriptor = endpoint?.Metadata.GetMetadata<ControllerActionDescriptor>();
 
         if (controllerActionDescriptor == null)
         {

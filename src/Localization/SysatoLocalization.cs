@@ -83,8 +83,8 @@ namespace Sysato.AspNetCore.Localization
         {
             get
             {
-                // Unlike the single-argument indexer, this lookup is not lower-cased, so
-                // mixed-case names miss keys stored in lower case.
+                // Keys are matched in lower case, as in the single-argument indexer.
+                name = name.ToLowerInvariant();
                 if (_langs.TryGetValue(name, out string lang))
                 {
                     // string.Format throws FormatException when the stored text has more

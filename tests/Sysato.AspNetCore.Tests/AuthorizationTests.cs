@@ -129,6 +129,10 @@ public class ResourceActionAuthTests
         Assert.True(open.HasSucceeded);
 
         await Assert.ThrowsAsync<MoonlitFaultException>(() => handler.HandleAsync(HandlerContext<NoResourceController>("Run")));
+
+        var noEndpoint = new AuthorizationHandlerContext(new[] { new ResourceActionAuthorizeRequirement() }, new ClaimsPrincipal(), new DefaultHttpContext());
+        await handler.HandleAsync(noEndpoint);
+        Assert.False(noEndpoint.HasSucceeded);
     }
 }
 
@@ -145,6 +149,7 @@ public class AuthorizeInterceptorTests
         [AllowAnonymous] public virtual string Anonymous() => "anonymous";
         public virtual string SignedIn() => "signed in";
         [SysatoActionAuthorize("Export")] public virtual string Export() => "export";
+        [SysatoActionAuthorize] public virtual string Audit() => "audit";
     }
 
     [SysatoAuthorize]
@@ -185,6 +190,8 @@ public class AuthorizeInterceptorTests
         Assert.Equal("export", Proxy<GuardedService>(Seven, "report/export").Export());
         Assert.Throws<UnauthorizedAccessException>(() => Proxy<GuardedService>(Seven, "export").Export());
         Assert.Equal("export", Proxy<NoFunctionService>(Seven, "export").Export());
+        Assert.Equal("audit", Proxy<GuardedService>(Seven, "report/audit").Audit());
+        Assert.Throws<UnauthorizedAccessException>(() => Proxy<GuardedService>(Seven).Audit());
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System.Net;
 using Microsoft.AspNetCore.Http.Connections;
 using Microsoft.AspNetCore.SignalR.Client;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Sysato.AspNetCore.Tests;
@@ -62,13 +63,28 @@ public class ExampleTests(ExampleFactory factory)
     }
 
     [Fact]
-    public async Task Identity_reads_the_client_headers_and_the_forwarded_address()
+    public async Task Identity_reads_the_client_headers_and_the_address_a_local_proxy_forwards()
     {
-        var data = (await factory.Post("/api/example/identity", null,
-            ("X-CLIENT-VERSION", "3"), ("X-CLIENT-PLATFORM", "ios"), ("X-Forwarded-For", "203.0.113.5, 10.0.0.1")))["data"];
+        async Task<JToken> Identity(IPAddress remote)
+        {
+            var context = await factory.Server.SendAsync(c =>
+            {
+                c.Request.Method = "POST";
+                c.Request.Path = "/api/example/identity";
+                c.Connection.RemoteIpAddress = remote;
+                c.Request.Headers["X-CLIENT-VERSION"] = "3";
+                c.Request.Headers["X-CLIENT-PLATFORM"] = "ios";
+                c.Request.Headers["X-Forwarded-For"] = "203.0.113.5, 10.0.0.1";
+            });
+            return JObject.Parse(await new StreamReader(context.Response.Body).ReadToEndAsync())["data"];
+        }
 
+        var data = await Identity(IPAddress.Loopback);
         Assert.Equal((3, "ios"), ((int)data["client"]["version"], (string)data["client"]["platform"]));
         Assert.Equal("203.0.113.5", (string)data["ipAddress"]);
+
+        data = await Identity(IPAddress.Parse("198.51.100.7"));
+        Assert.Equal("198.51.100.7", (string)data["ipAddress"]);
     }
 
     [Fact]

@@ -299,7 +299,8 @@ public class ClientRuleAdapterTests
         Assert.Equal(new Dictionary<string, object> { { "required", true }, { "message", "请填写Name" } }, required.Adapt(new RequiredAttribute(), Name));
 
         var range = new RangeValidationAdapter().Adapt(new RangeAttribute(1, 5), Name);
-        Assert.Equal(("number", 1m, 5m, "Name必须在 1 至 5 之间"), (range["type"], range["min"], range["max"], range["message"]));
+        Assert.Equal(("number", 1d, 5d, "Name必须在 1 至 5 之间"), (range["type"], range["min"], range["max"], range["message"]));
+        Assert.Equal(double.MaxValue, new RangeValidationAdapter().Adapt(new RangeAttribute(0, double.MaxValue), Name)["max"]);
 
         Assert.Equal("email", new EmailAddressValidationAdapter().Adapt(new EmailAddressAttribute(), Name)["type"]);
 
@@ -337,7 +338,7 @@ public class WebConsoleControllerTests
     }
 
     [Fact]
-    public void An_empty_result_becomes_an_envelope_with_empty_data()
+    public void An_empty_result_becomes_an_envelope_with_empty_data_and_an_error_result_stays()
     {
         var executed = new ActionExecutedContext(Context(false), new List<IFilterMetadata>(), null) { Result = new EmptyResult() };
 
@@ -345,6 +346,11 @@ public class WebConsoleControllerTests
 
         var result = (AjaxResult)((JsonResult)executed.Result).Value;
         Assert.Equal((200, ""), (result.Code, result.Data));
+
+        var badRequest = new BadRequestObjectResult("bad");
+        executed = new ActionExecutedContext(Context(false), new List<IFilterMetadata>(), null) { Result = badRequest };
+        new WebConsoleControllerAttribute().OnActionExecuted(executed);
+        Assert.Same(badRequest, executed.Result);
     }
 
     [Fact]
@@ -361,10 +367,12 @@ public class WebConsoleControllerTests
         var unauthorized = Map(new UnauthorizedAccessException("no"));
         var business = Map(new MoonlitBusinessException("rule"));
         var other = Map(new Exception("outer", new Exception("inner")));
+        var middle = Map(new Exception("outer", new UnauthorizedAccessException("middle", new Exception("inner"))));
 
         Assert.Equal((400, "bad"), (validation.Code, validation.Error));
         Assert.Equal((401, null), (unauthorized.Code, unauthorized.ExtendData));
         Assert.Equal((500, "rule"), (business.Code, business.Error));
         Assert.Equal((500, "inner"), (other.Code, other.Error));
+        Assert.Equal(401, middle.Code);
     }
 }

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Moonlit;
@@ -79,5 +80,11 @@ public class SysatoAppRegistrationTests
 
         var error = await Assert.ThrowsAsync<MoonlitFaultException>(() => services.BootUp());
         Assert.Contains("sysato.name", error.Message);
+
+        // At start, through UseMoonlit, the failure stops the start.
+        var boot = typeof(SysatoAppRegistration).Assembly.GetType("Sysato.AspNetCore.AppRegistration.AppRegistrationBoot");
+        var host = new ServiceCollection().AddSingleton<IConfiguration>(new ConfigurationBuilder().Build())
+            .AddSingleton(new MoonlitTypesContext(new List<Type> { boot })).BuildServiceProvider();
+        Assert.Throws<MoonlitFaultException>(() => new ApplicationBuilder(host).UseMoonlit());
     }
 }

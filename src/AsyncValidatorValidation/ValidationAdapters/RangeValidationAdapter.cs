@@ -20,14 +20,14 @@ namespace Sysato.AspNetCore.AsyncValidatorValidation.ValidationAdapters
         {
             var msg = FormatMessage(ctx);
             
-            // Minimum and Maximum are converted to decimal so the client gets plain numbers; a
-            // bound that can't convert makes Convert throw here.
+            // Minimum and Maximum are converted to double so the client gets plain numbers, open
+            // bounds such as double.MaxValue included; a bound that can't convert makes Convert throw here.
             return new Dictionary<string,object>
             {
                 {"type","number" },
                 {"range",true },
-                {"min",Convert.ToDecimal(ctx.ValidationAttribute.Minimum) },
-                {"max",Convert.ToDecimal(ctx.ValidationAttribute.Maximum) },
+                {"min",Convert.ToDouble(ctx.ValidationAttribute.Minimum) },
+                {"max",Convert.ToDouble(ctx.ValidationAttribute.Maximum) },
                 {"message",msg }
             };
         }

@@ -101,7 +101,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
         public MethodAuthorizationInfo GetMethodAuthorizationInfo(SysatoActionAuthorizeAttribute sysatoActionAuthorizeAttr, SysatoAuthorizeAttribute sysatoAuthorizeAttr, MethodInfo methodInfo)
         {
-            if (string.IsNullOrWhiteSpace(sysatoActionAuthorizeAttr.Name))
+            if (string.IsNullOrWhiteSpace(GetActionName(sysatoActionAuthorizeAttr, methodInfo)))
             {
                 return new MethodAuthorizationInfo()
                 {

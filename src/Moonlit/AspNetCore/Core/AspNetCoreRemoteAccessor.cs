@@ -1,3 +1,4 @@
+using System.Net;
 using Microsoft.AspNetCore.Http;
 using static System.Net.Mime.MediaTypeNames;
 
@@ -15,24 +16,28 @@ namespace Moonlit.AspNetCore.Core
             get
             {
                 string[] headerReal=null;
-                if (_httpContextAccessor.HttpContext.Request.Headers.TryGetValue(
+                var remoteIpAddress = _httpContextAccessor.HttpContext?.Connection.RemoteIpAddress;
+                // Only a proxy on this machine is trusted to set the forwarding headers; any other
+                // caller could write them.
+                var fromProxy = remoteIpAddress != null && IPAddress.IsLoopback(remoteIpAddress);
+                if (fromProxy && _httpContextAccessor.HttpContext.Request.Headers.TryGetValue(
     "X-Forwarded-For", out var headers))
                 {
                     headerReal = headers.ToString().Split(',').Select(x => x.Trim()).ToArray();
                    
                 }
                
-                if (_httpContextAccessor.HttpContext.Request.Headers.TryGetValue(
+                if (fromProxy && _httpContextAccessor.HttpContext.Request.Headers.TryGetValue(
     "X-Real-IP", out var headersip))
                 {
-                    headersip.ToString();  
+                    headerReal ??= new[] { headersip.ToString() };
                 }
                 if (headerReal != null && headerReal.Any())
                 {
                     return headerReal.First();
                 }
 
-                return _httpContextAccessor.HttpContext?.Connection.RemoteIpAddress.ToString();
+                return remoteIpAddress?.ToString();
             }
         }
 
