@@ -76,15 +76,14 @@ public class SysatoAppRegistrationTests
     [Fact]
     public async Task BootUp_without_an_app_name_fails()
     {
-        var services = new ServiceCollection().AddSingleton<IConfiguration>(new ConfigurationBuilder().Build()).BuildServiceProvider();
+        var boot = typeof(SysatoAppRegistration).Assembly.GetType("Sysato.AspNetCore.AppRegistration.AppRegistrationBoot");
+        var services = new ServiceCollection().AddSingleton<IConfiguration>(new ConfigurationBuilder().Build())
+            .AddSingleton(new MoonlitTypesContext(new List<Type> { boot })).BuildServiceProvider();
 
         var error = await Assert.ThrowsAsync<MoonlitFaultException>(() => services.BootUp());
         Assert.Contains("sysato.name", error.Message);
 
         // At start, through UseMoonlit, the failure stops the start.
-        var boot = typeof(SysatoAppRegistration).Assembly.GetType("Sysato.AspNetCore.AppRegistration.AppRegistrationBoot");
-        var host = new ServiceCollection().AddSingleton<IConfiguration>(new ConfigurationBuilder().Build())
-            .AddSingleton(new MoonlitTypesContext(new List<Type> { boot })).BuildServiceProvider();
-        Assert.Throws<MoonlitFaultException>(() => new ApplicationBuilder(host).UseMoonlit());
+        Assert.Throws<MoonlitFaultException>(() => new ApplicationBuilder(services).UseMoonlit());
     }
 }
