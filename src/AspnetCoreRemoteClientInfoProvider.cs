@@ -17,7 +17,7 @@ namespace Sysato.AspNetCore
 
         public  IPAddress? GetReportAddress()
         {
-          return _httpContextAccessor.HttpContext.Request.HttpContext.Connection.RemoteIpAddress;
+          return _httpContextAccessor.HttpContext.Connection.RemoteIpAddress;
         }
     }
 }

@@ -14,13 +14,13 @@ namespace Sysato.AspNetCore
         {
             HttpRequest request= _httpContextAccessor.HttpContext.Request;
              ClientInfo info=new ClientInfo();
-            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientid) && int.TryParse((string)clientid, out var version))
+            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientid) && int.TryParse(clientid, out var version))
             {
                 info.Version = version;
             }
             if (request.Headers.TryGetValue("X-CLIENT-PLATFORM", out var platform))
             {
-                info.Platform = (string)platform;
+                info.Platform = platform;
             }
 
             return info;

@@ -43,7 +43,7 @@ namespace Sysato.AspNetCore
         {
             // Any non-POST request returns 404 instead of 405, so the action looks absent for
             // other verbs. Setting Result short-circuits the action.
-            if (context.HttpContext.Request.Method.ToString().ToLowerInvariant() != "post")
+            if (context.HttpContext.Request.Method.ToLowerInvariant() != "post")
             {
                 context.Result = new NotFoundResult();
             }
