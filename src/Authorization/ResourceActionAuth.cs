@@ -22,8 +22,7 @@ namespace Sysato.AspNetCore.Authorization
 
         public static ResourceActionAuth GetResourceActionAuth(MethodInfo methodInfo)
         {
-            var resourceActionAuth = _resourceActionAuths.GetOrAdd(methodInfo, getResourceActionAuthInternal);
-            return resourceActionAuth;
+            return _resourceActionAuths.GetOrAdd(methodInfo, getResourceActionAuthInternal);
         }
 
         /// <summary>

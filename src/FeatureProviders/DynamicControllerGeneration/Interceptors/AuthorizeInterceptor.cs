@@ -53,9 +53,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
                 return;
             }
 
-            var res = _httpContextAccessor.HttpContext.CanAccess(methodAuthorizationInfo.AuthorizeName);
-
-            if (!res)
+            if (!_httpContextAccessor.HttpContext.CanAccess(methodAuthorizationInfo.AuthorizeName))
             {
                 var url = _httpContextAccessor.HttpContext.Request.GetDisplayUrl();
                 throw new System.UnauthorizedAccessException("您没有权限该问此资源, 请求地址: " + url);
@@ -76,9 +74,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
                 };
             }
 
-            var attributes = methodInfo.GetCustomAttributes().OfType<IAllowAnonymous>().ToArray();
-
-            if (attributes.Any())
+            if (methodInfo.GetCustomAttributes().OfType<IAllowAnonymous>().Any())
             {
                 return new MethodAuthorizationInfo()
                 {
@@ -116,11 +112,9 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
             if (!string.IsNullOrWhiteSpace(functionName))
             {
-                var r = functionName + "/" + actionName;
-
                 return new MethodAuthorizationInfo()
                 {
-                    AuthorizeName = r.ToLowerInvariant(),
+                    AuthorizeName = (functionName + "/" + actionName).ToLowerInvariant(),
                     IsAuthorizeRequired = true
                 };
             }
