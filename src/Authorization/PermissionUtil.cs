@@ -32,18 +32,16 @@ namespace Sysato.AspNetCore.Authorization
             }
             else
             {
+                var andArray = pattern.Split("&");
+                foreach (var andItem in andArray)
                 {
-                    var andArray = pattern.Split("&");
-                    foreach (var andItem in andArray)
+                    if (!TestPermissionUtil(input, andItem))
                     {
-                        if (!TestPermissionUtil(input, andItem))
-                        {
-                            return false;
-                        }
+                        return false;
                     }
-
-                    return true;
                 }
+
+                return true;
             }
         }
 
