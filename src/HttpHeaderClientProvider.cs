@@ -14,7 +14,7 @@ namespace Sysato.AspNetCore
         {
             HttpRequest request= _httpContextAccessor.HttpContext.Request;
              ClientInfo info=new ClientInfo();
-            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientid) && int.TryParse(clientid, out var version))
+            if (request.Headers.TryGetValue("X-CLIENT-VERSION",out var clientVersion) && int.TryParse(clientVersion, out var version))
             {
                 info.Version = version;
             }

@@ -79,7 +79,7 @@ namespace Sysato.AspNetCore
                 var logger = context.HttpContext.RequestServices.GetRequiredService<ILogger<WebConsoleControllerAttribute>>();
                 // Unwraps to a recognised exception type first, so wrapped validation or
                 // authorization errors still map to 400 or 401.
-                var exception = GetKnowException(context);
+                var exception = GetKnownException(context);
                 logger.LogError(exception, "fail in ajax request");
 
                 switch (exception)
@@ -100,7 +100,7 @@ namespace Sysato.AspNetCore
                         }
                         context.Result = new JsonResult(unAccessResult);
                         break;
-                    // Business exceptions are found by GetKnowException but have no case of their
+                    // Business exceptions are found by GetKnownException but have no case of their
                     // own, so they fall through to a 500.
                     default:
                         Console.WriteLine(exception.ToString());
@@ -111,7 +111,7 @@ namespace Sysato.AspNetCore
             }
         }
 
-        private static Exception GetKnowException(ExceptionContext context)
+        private static Exception GetKnownException(ExceptionContext context)
         {
             Exception exception = context.Exception;
             // Walks the inner exceptions one at a time and stops at the first recognised type.

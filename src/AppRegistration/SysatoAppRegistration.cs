@@ -20,7 +20,7 @@ namespace Sysato.AspNetCore.AppRegistration
         /// </summary>
         public static void Register(SysatoAppRegister sysatoAppRegister)
         {
-            _sysatoAppBoots.Add(sysatoAppRegister);
+            _sysatoAppRegisters.Add(sysatoAppRegister);
         }
 
         public static async Task BootUp(this IServiceProvider sp)
@@ -50,13 +50,13 @@ namespace Sysato.AspNetCore.AppRegistration
         public static async Task SendRegistrationMessage(IMessageBus messageBus)
         {
             // Runs registrations in the order they were registered, one at a time.
-            foreach (var x in _sysatoAppBoots)
+            foreach (var x in _sysatoAppRegisters)
             {
                 await x.SendRegistrationMessage(messageBus);
             }
         }
 
-        static List<SysatoAppRegister> _sysatoAppBoots = new();
+        static List<SysatoAppRegister> _sysatoAppRegisters = new();
     }
 
     /// <summary>
@@ -65,19 +65,19 @@ namespace Sysato.AspNetCore.AppRegistration
     /// </summary>
     public class SysatoAppRegister
     {
-        private Func<FormRegistrationMessage> __formBuilder;
-        private Func<MenuRegistrationMessage> __menuBuilder;
-        private Func<DomainRegistrationMessage> __domainBuilder;
-        private Func<DictRegistrationMessage> __dictBuilder;
-        private Func<PermissionRegistrationMessage> __permissionBuilder;
+        private Func<FormRegistrationMessage> _formBuilder;
+        private Func<MenuRegistrationMessage> _menuBuilder;
+        private Func<DomainRegistrationMessage> _domainBuilder;
+        private Func<DictRegistrationMessage> _dictBuilder;
+        private Func<PermissionRegistrationMessage> _permissionBuilder;
 
         public SysatoAppRegister(Func<FormRegistrationMessage> formBuilder, Func<MenuRegistrationMessage> menuBuilder, Func<DomainRegistrationMessage> domainBuilder, Func<DictRegistrationMessage> dictBuilder, Func<PermissionRegistrationMessage> permissionBuilder)
         {
-            this.__formBuilder = formBuilder;
-            this.__menuBuilder = menuBuilder;
-            this.__domainBuilder = domainBuilder;
-            this.__dictBuilder = dictBuilder;
-            this.__permissionBuilder = permissionBuilder;
+            this._formBuilder = formBuilder;
+            this._menuBuilder = menuBuilder;
+            this._domainBuilder = domainBuilder;
+            this._dictBuilder = dictBuilder;
+            this._permissionBuilder = permissionBuilder;
         }
 
         /// <summary>
@@ -95,30 +95,30 @@ namespace Sysato.AspNetCore.AppRegistration
         /// </summary>
         public async Task SendRegistrationMessage(IMessageBus messageBus)
         {
-            if (this.__formBuilder != null)
+            if (this._formBuilder != null)
             {
-                await messageBus.PublishAsync(this.__formBuilder());
+                await messageBus.PublishAsync(this._formBuilder());
             }
 
-            if (this.__menuBuilder != null)
+            if (this._menuBuilder != null)
             {
-                await messageBus.PublishAsync(this.__menuBuilder());
+                await messageBus.PublishAsync(this._menuBuilder());
             }
 
-            if (this.__dictBuilder != null)
+            if (this._dictBuilder != null)
             {
-                await messageBus.PublishAsync(this.__dictBuilder());
+                await messageBus.PublishAsync(this._dictBuilder());
             }
 
-            if (this.__domainBuilder != null)
+            if (this._domainBuilder != null)
             {
-                await messageBus.PublishAsync(this.__domainBuilder());
+                await messageBus.PublishAsync(this._domainBuilder());
             }
 
 
-            if (this.__permissionBuilder != null)
+            if (this._permissionBuilder != null)
             {
-                await messageBus.PublishAsync(this.__permissionBuilder());
+                await messageBus.PublishAsync(this._permissionBuilder());
             }
         }
     }

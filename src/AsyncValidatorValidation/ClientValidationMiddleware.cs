@@ -25,7 +25,7 @@ public class ClientValidationMiddleware
     {
         // Sets the factory on every request, in the request's Items, so it applies only to that
         // request.
-        context.SetInvalidModelStateReponseFactory(new SysatoProtocol.CsdkInvalidModelStateResponseFactory());
+        context.SetInvalidModelStateResponseFactory(new SysatoProtocol.CsdkInvalidModelStateResponseFactory());
 
         await this._next(context);
     }
@@ -36,14 +36,14 @@ public class ClientValidationMiddleware
 /// </summary>
 static class HttpContextUtility
 {
-    public static void SetInvalidModelStateReponseFactory(this HttpContext httpContext, SysatoProtocol.IInvalidModelStateResponseFactory invalidModelStateReponseFactory)
+    public static void SetInvalidModelStateResponseFactory(this HttpContext httpContext, SysatoProtocol.IInvalidModelStateResponseFactory invalidModelStateResponseFactory)
     {
-        httpContext.Items["InvalidModelStateReponseFactory"] = invalidModelStateReponseFactory;
+        httpContext.Items["InvalidModelStateResponseFactory"] = invalidModelStateResponseFactory;
     }
 
-    public static SysatoProtocol.IInvalidModelStateResponseFactory GetInvalidModelStateReponseFactory(this HttpContext httpContext)
+    public static SysatoProtocol.IInvalidModelStateResponseFactory GetInvalidModelStateResponseFactory(this HttpContext httpContext)
     {
-        return httpContext.Items["InvalidModelStateReponseFactory"] as SysatoProtocol.IInvalidModelStateResponseFactory;
+        return httpContext.Items["InvalidModelStateResponseFactory"] as SysatoProtocol.IInvalidModelStateResponseFactory;
     }
 
 }

@@ -13,7 +13,7 @@ namespace Sysato.AspNetCore.AsyncValidatorValidation
             // ModelState.
             sysatoBuilder.PostConfigure<ApiBehaviorOptions>(o => o.InvalidModelStateResponseFactory = context =>
             {
-                return context.HttpContext.GetInvalidModelStateReponseFactory()?.Execute(context)
+                return context.HttpContext.GetInvalidModelStateResponseFactory()?.Execute(context)
                 ?? new BadRequestObjectResult(context.ModelState);
             });
 

@@ -11,11 +11,11 @@ namespace Sysato.AspNetCore.Dtos
     {
         public Dictionary<string, object> Exts { get; set; } = new Dictionary<string, object>();
 
-        public PageResult(List<T> items, int pageNum, int pagSize, long totalCount)
+        public PageResult(List<T> items, int pageNum, int pageSize, long totalCount)
         {
             Items = items;
             PageNum = pageNum;
-            PageSize = pagSize;
+            PageSize = pageSize;
             TotalCount = totalCount;
         }
 

@@ -18,7 +18,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
      
         private ILogger<AuthorizeInterceptor> _logger;
 
-        private readonly ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo> _method2AuthrizeName = new ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo>();
+        private readonly ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo> _methodAuthorizationInfos = new ConcurrentDictionary<MethodInfo, MethodAuthorizationInfo>();
 
         public AuthorizeInterceptor(IHttpContextAccessor httpContextAccessor, ILoggerFactory loggerFactory)
         {
@@ -30,7 +30,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
         public void Intercept(IInvocation invocation)
         {
            
-            var methodAuthorizationInfo = _method2AuthrizeName.GetOrAdd(invocation.Method, GetMethodAuthorizationInfo);
+            var methodAuthorizationInfo = _methodAuthorizationInfos.GetOrAdd(invocation.Method, GetMethodAuthorizationInfo);
 
             if (!methodAuthorizationInfo.IsAuthorizeRequired)
             {
@@ -64,9 +64,9 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
         private MethodAuthorizationInfo GetMethodAuthorizationInfo(MethodInfo methodInfo)
         {
-            var currentMethodSysatoAuthorizeAttribute = methodInfo.DeclaringType.GetCustomAttribute<SysatoAuthorizeAttribute>();
+            var sysatoAuthorizeAttribute = methodInfo.DeclaringType.GetCustomAttribute<SysatoAuthorizeAttribute>();
 
-            if (currentMethodSysatoAuthorizeAttribute == null)
+            if (sysatoAuthorizeAttribute == null)
             {
                 return new MethodAuthorizationInfo()
                 {
@@ -92,7 +92,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
                 };
             }
 
-            return GetMethodAuthorizationInfo(attr, currentMethodSysatoAuthorizeAttribute, methodInfo);
+            return GetMethodAuthorizationInfo(attr, sysatoAuthorizeAttribute, methodInfo);
         }
 
         public MethodAuthorizationInfo GetMethodAuthorizationInfo(SysatoActionAuthorizeAttribute sysatoActionAuthorizeAttr, SysatoAuthorizeAttribute sysatoAuthorizeAttr, MethodInfo methodInfo)
