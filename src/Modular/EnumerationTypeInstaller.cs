@@ -5,7 +5,7 @@ using Moonlit.Domain;
 namespace Sysato.AspNetCore.Modular
 {
     /// <summary>
-    /// 枚监器安装类
+    /// 枚举器安装类
     /// </summary>
     public class EnumerationTypeInstaller : IModuleInstaller
     {
