@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Mvc.Filters;
@@ -58,7 +59,7 @@ namespace Sysato.AspNetCore
                 {
                     // A successful ObjectResult becomes a 200-coded envelope holding only its Value;
                     // an error one from a helper such as BadRequest keeps its status and payload.
-                    case ObjectResult objectResult when (objectResult.StatusCode ?? 200) < 400:
+                    case ObjectResult objectResult when (objectResult.StatusCode ?? StatusCodes.Status200OK) < StatusCodes.Status400BadRequest:
                         context.Result = new JsonResult(AjaxResult.Create(context.HttpContext.TraceIdentifier, objectResult.Value));
                         break;
                     case NoContentResult _:
