@@ -97,7 +97,9 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
         public MethodAuthorizationInfo GetMethodAuthorizationInfo(SysatoActionAuthorizeAttribute sysatoActionAuthorizeAttr, SysatoAuthorizeAttribute sysatoAuthorizeAttr, MethodInfo methodInfo)
         {
-            if (string.IsNullOrWhiteSpace(GetActionName(sysatoActionAuthorizeAttr, methodInfo)))
+            var actionName = GetActionName(sysatoActionAuthorizeAttr, methodInfo);
+
+            if (string.IsNullOrWhiteSpace(actionName))
             {
                 return new MethodAuthorizationInfo()
                 {
@@ -107,8 +109,6 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
 
             var functionName = sysatoAuthorizeAttr.FunctionName;
-
-            var actionName = GetActionName(sysatoActionAuthorizeAttr, methodInfo);
 
             if (!string.IsNullOrWhiteSpace(functionName))
             {
@@ -121,7 +121,7 @@ namespace Sysato.AspNetCore.FeatureProviders.DynamicControllerGeneration.Interce
 
             return new MethodAuthorizationInfo()
             {
-                AuthorizeName = (actionName ?? "").ToLowerInvariant(),
+                AuthorizeName = actionName.ToLowerInvariant(),
                 IsAuthorizeRequired = true
             };
         }
